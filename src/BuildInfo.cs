@@ -1,0 +1,11 @@
+namespace SyringeRewrite
+{
+    public static class BuildInfo
+    {
+        public const string Name = "Syringes"; // Name of the Mod. (MUST BE SET)
+        public const string Author = "velvato"; // Author of the Mod. (Set as null if none)
+        public const string Company = null; // Company that made the Mod. (Set as null if none)
+        public const string Version = "1.0.0"; // Version of the Mod. (MUST BE SET)
+        public const string DownloadLink = null; // Download Link for the Mod. (Set as null if none)
+    }
+}
