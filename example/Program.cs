@@ -1,10 +1,12 @@
 using System;
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using MelonLoader;
 using ModThatIsNotMod;
 using StressLevelZero;
 using StressLevelZero.AI;
+using StressLevelZero.Data;
 using StressLevelZero.Pool;
 using StressLevelZero.Rig;
 using SyringeRewrite;
@@ -14,7 +16,7 @@ MelonHandler.LoadMod(Assembly.Load("SyringeRewrite"));
 new GameObject("[RigManager]").AddComponent<PhysicsRig>().OnStart();
 
 Console.WriteLine("Spawn menu:");
-foreach (var item in SpawnMenu.items)
+foreach (SpawnableObject item in SpawnMenu.items)
     Console.WriteLine($"  {item.title}: {item.prefab.transform.Find("Syring/Model/Syringe_Open_SM").GetComponent<MeshRenderer>().materials[2].color}");
 
 AIBrain npc = Game.MakeNPC();
@@ -38,10 +40,10 @@ foreach (string step in args)
         continue;
     }
 
-    var behaviour = npc.behaviour;
+    BehaviourBaseNav behaviour = npc.behaviour;
     Rigidbody body = npc._rigidbodies[0];
     ConfigurableJoint joint = npc.GetComponentsInChildren<ConfigurableJoint>()[0];
-    var affected = npc.GetComponent<NPCAffectedBy>()?.affectedBy.Select(index => SpawnMenu.items[index].title);
+    IEnumerable<string> affected = npc.GetComponent<NPCAffectedBy>()?.affectedBy.Select(index => SpawnMenu.items[index].title);
     AudioSource sound = syringe?.transform.Find("Syring/SoundSource").GetComponent<AudioSource>();
     Console.WriteLine($"{step}: spawned {npc.gameObject.activeSelf}, puppet {npc.puppetMaster.activeState}/{npc.puppetMaster.activeMode}, " +
         $"roam {behaviour.roamSpeed}/{behaviour.roamAngSpeed}, agro {behaviour.agroedSpeed}/{behaviour.agroedAngSpeed}, " +

@@ -42,7 +42,7 @@ namespace MelonLoader
     public abstract class MelonMod
     {
         public MelonLogger LoggerInstance { get; internal set; }
-        public HarmonyLib.Harmony HarmonyInstance { get; internal set; }
+        public Harmony HarmonyInstance { get; internal set; }
         public Assembly Assembly { get; internal set; }
 
         public virtual void OnApplicationStart() {}
@@ -55,7 +55,7 @@ namespace MelonLoader
             MelonInfoAttribute info = assembly.GetCustomAttribute<MelonInfoAttribute>();
             MelonMod mod = (MelonMod)Activator.CreateInstance(info.SystemType);
             mod.LoggerInstance = new MelonLogger(info.Name);
-            mod.HarmonyInstance = new HarmonyLib.Harmony(info.Name);
+            mod.HarmonyInstance = new Harmony(info.Name);
             mod.Assembly = assembly;
             mod.OnApplicationStart();
             return mod;

@@ -182,6 +182,7 @@ namespace Tests
             Wait();
             Assert.Equal((100000f, 50000f), (npc.behaviour.health.maxHitPoints, npc.behaviour.health.maxAppendageHp));
             Game.Respawn(npc);
+            Game.Respawn(npc);
             Assert.Equal((100f, 50f), (npc.behaviour.health.maxHitPoints, npc.behaviour.health.maxAppendageHp));
         }
 
