@@ -201,6 +201,12 @@ namespace Tests
             Stab("Jitter", npc);
             Wait();
             Assert.False(npc.gameObject.activeSelf);
+
+            npc = Inject("Jitter");
+            Wait(37);
+            Vector3 last = npc.transform.localPosition;
+            Wait(0.1f);
+            Assert.Equal(last, npc.transform.localPosition);
         }
 
         [Fact]
@@ -214,11 +220,20 @@ namespace Tests
         }
 
         [Fact]
-        public void SeizureSwitchesAnimationAtRandom()
+        public void SeizureSwitchesAnimationAtRandomThenTurnsItBackOn()
         {
             AIBrain npc = Inject("Seizure");
             bool[] seen = Enumerable.Range(0, 40).Select(frame => { Wait(0.02f); return npc.puppetMaster.animationEnabled; }).ToArray();
             Assert.Equal(new[] { false, true }, seen.Distinct().OrderBy(on => on));
+            npc.puppetMaster.animationEnabled = false;
+            Game.Respawn(npc);
+            Assert.True(npc.puppetMaster.animationEnabled);
+
+            AIBrain[] npcs = Enumerable.Range(0, 10).Select(index => Game.MakeNPC()).ToArray();
+            foreach (AIBrain each in npcs)
+                Stab("Seizure", each);
+            Wait(33);
+            Assert.All(npcs, each => Assert.True(each.puppetMaster.animationEnabled));
         }
 
         [Fact]

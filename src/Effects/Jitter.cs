@@ -28,7 +28,7 @@ namespace SyringeRewrite.Effects
                 }
                 if (time >= 30)
                     break;
-                time += Time.deltaTime;
+                time += 0.05f;
                 Vector3 randomPos = new Vector3(originalPos.x + Random.value, Mathf.Clamp(originalPos.y + Random.value, originalPos.y, 1000), originalPos.z + Random.value);
                 brain.transform.localPosition = randomPos;
                 yield return wait;

@@ -16,13 +16,19 @@ namespace SyringeRewrite.Effects
             while (!brain.puppetMaster.isDead)
             {
                 if (time >= 30f)
+                {
+                    brain.puppetMaster.SetAnimationEnabled(true);
                     break;
+                }
                 brain.puppetMaster.SetAnimationEnabled(Random.value > 0.5f);
                 time += Time.deltaTime;
                 yield return null;
             }
         }
 
-        public override void RepairNPC(AIBrain brain) {}
+        public override void RepairNPC(AIBrain brain)
+        {
+            brain.puppetMaster.SetAnimationEnabled(true);
+        }
     }
 }
