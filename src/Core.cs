@@ -40,7 +40,7 @@ namespace SyringeRewrite
         public static void HandlePoolInit()
         {
             if (!coreInst.poolsReady) {
-                coreInst.InitalizePools();
+                coreInst.InitializePools();
                 coreInst.poolsReady = true;
             }
         }
@@ -86,17 +86,16 @@ namespace SyringeRewrite
                             audioSource.clip = effect.SoundEffect;
                             audioSource.Play();
                             Coroutine runningCoroutine = (Coroutine) MelonCoroutines.Start(effect.Run(brain));
-                            effect.RanCoroutes.Add(brain, runningCoroutine);
+                            effect.RanCoroutines.Add(brain, runningCoroutine);
                             if (effect.AddToAffectedByList)
                                 npcAffectedBy.affectedBy.Add(effectIndex);
                             npcAffectedBy.OnResetNPC.AddListener((Action) (() =>
                             {
                                 npcAffectedBy.affectedBy.Remove(effectIndex);
-                                Coroutine couroutine;
-                                if (effect.RanCoroutes.TryGetValue(brain, out couroutine))
+                                if (effect.RanCoroutines.TryGetValue(brain, out Coroutine coroutine))
                                 {
-                                    MelonCoroutines.Stop(couroutine);
-                                    effect.RanCoroutes.Remove(brain);
+                                    MelonCoroutines.Stop(coroutine);
+                                    effect.RanCoroutines.Remove(brain);
                                 }
                                 effect.RepairNPC(brain);
                             }));
@@ -106,7 +105,7 @@ namespace SyringeRewrite
             }
         }
 
-        public void InitalizePools()
+        public void InitializePools()
         {
             LoggerInstance.Msg("Initing pools...");
             

@@ -26,6 +26,6 @@ namespace SyringeRewrite.Effects
             SoundEffect.hideFlags = HideFlags.DontUnloadUnusedAsset;
         }
 
-        public Dictionary<AIBrain, Coroutine> RanCoroutes = new Dictionary<AIBrain, Coroutine>();
+        public Dictionary<AIBrain, Coroutine> RanCoroutines = new Dictionary<AIBrain, Coroutine>();
     }
 }
