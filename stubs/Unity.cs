@@ -184,6 +184,8 @@ namespace UnityEngine
             this.z = z;
         }
 
+        public static Vector3 up => new Vector3(0, 1, 0);
+
         public static Vector3 operator *(Vector3 vector, float factor) => new Vector3(vector.x * factor, vector.y * factor, vector.z * factor);
 
         public static Vector3 operator +(Vector3 a, Vector3 b) => new Vector3(a.x + b.x, a.y + b.y, a.z + b.z);

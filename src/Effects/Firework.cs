@@ -15,9 +15,9 @@ namespace SyringeRewrite.Effects
         public override IEnumerator Run(AIBrain brain)
         {
             yield return new WaitForSeconds(SoundEffect.length / 2);
-            brain.SetVelocity(new Vector3(0, 1, 0) * brain._rigidbodies[0].mass); // too lazy to do all the rigid bodies :kek:
+            brain.SetVelocity(Vector3.up * brain._rigidbodies[0].mass); // too lazy to do all the rigid bodies :kek:
             yield return new WaitForSeconds(0.75f);
-            NullableMethodExtensions.Despawn(brain.poolee, false, new Color?(Color.blue));
+            NullableMethodExtensions.Despawn(brain.poolee, false, Color.blue);
             GlobalPool.Spawn("Confetti Poof Ball", brain.behaviour.transform.position, Quaternion.identity);
         }
 
